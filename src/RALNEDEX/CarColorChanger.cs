@@ -1,0 +1,9 @@
+namespace RALNEDEX
+{
+    /// <summary>
+    /// Paints a parked car.
+    /// </summary>
+    public class CarColorChanger : BasicColorChanger
+    {
+    }
+}
