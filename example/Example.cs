@@ -52,6 +52,17 @@ public static class Example
         car.transform.rotation = point.rotation * Quaternion.Euler(0, turn, 0);
     }
 
+    /// <summary>A press, a move and a release, a frame each.</summary>
+    public static void Drag(Vector3 from, Vector3 to)
+    {
+        Host.Pointer(from, down: true);
+        Host.Frames(1);
+        Host.Pointer(to);
+        Host.Frames(1);
+        Host.Pointer(to, up: true);
+        Host.Frames(1);
+    }
+
     public static GameObject Car(string name)
     {
         GameObject car = Add<Rigidbody>(name).gameObject;
@@ -209,10 +220,7 @@ public static class Example
         garage.Next();
         Show("next car", $"{garage.cars[1].name}: {garage.unavailableText.text}, select shown {garage.selectButton.activeSelf}");
         garage.Previous();
-        Host.Pointer(new Vector3(400, 300, 0), down: true);
-        Host.Frames(1);
-        Host.Pointer(new Vector3(460, 300, 0));
-        Host.Frames(1);
+        Drag(new Vector3(400, 300, 0), new Vector3(460, 300, 0));
         Show("previous car and a drag", $"{garage.cars[0].name}, select shown {garage.selectButton.activeSelf}, camera yaw {garage.orbitCameraController.yaw}");
         garage.Select();
         Show("select", $"saved {PlayerInfo.CurrentCarName}, levels {LevelButtons()}");

@@ -13,16 +13,6 @@ public class GarageTests : GameTest
         return Example.Find<GarageController>();
     }
 
-    private static void Drag(Vector3 from, Vector3 to)
-    {
-        Host.Pointer(from, down: true);
-        Host.Frames(1);
-        Host.Pointer(to);
-        Host.Frames(1);
-        Host.Pointer(to, up: true);
-        Host.Frames(1);
-    }
-
     [Fact]
     public void GarageShowsSavedCarFirstStepsWithinBoundsAndSelects()
     {
@@ -94,7 +84,7 @@ public class GarageTests : GameTest
     {
         GarageController garage = LoadGarage();
         OrbitCamera orbit = garage.orbitCameraController;
-        Drag(new Vector3(400, 300, 0), new Vector3(450, 300, 0));
+        Example.Drag(new Vector3(400, 300, 0), new Vector3(450, 300, 0));
         Assert.Equal(15, orbit.yaw, 3);
         Assert.True(PlayerInfo.GarageTutorialViewed);
         Host.Pointer(new Vector3(400, 300, 0), down: true);
@@ -127,11 +117,11 @@ public class GarageTests : GameTest
         var swipes = new List<Vector2>();
         GestureDetector.Instance.onMove += moves.Add;
         GestureDetector.Instance.onSwipe += swipes.Add;
-        Drag(new Vector3(100, 100, 0), new Vector3(130, 90, 0));
+        Example.Drag(new Vector3(100, 100, 0), new Vector3(130, 90, 0));
         Assert.Equal(new[] { new Vector2(0, 0), new Vector2(30, -10) }, moves);
         Assert.Single(swipes);
 
-        Drag(new Vector3(100, 100, 0), new Vector3(900, 100, 0));
+        Example.Drag(new Vector3(100, 100, 0), new Vector3(900, 100, 0));
         Assert.Equal(3, moves.Count);
         Assert.Single(swipes);
     }
