@@ -124,7 +124,7 @@ public class GarageController : MonoBehaviour
         for (int i = 0; i < cars.Length; i++)
         {
             GameObject currentCar = cars[i];
-            // Cars beyond the spawn points get no instance but can still match the saved name.
+            // Cars beyond the spawn points get no instance and can't match the saved name.
             if (i < spawnPoints.Length)
             {
                 Transform spawnPoint = spawnPoints[i];
@@ -141,7 +141,7 @@ public class GarageController : MonoBehaviour
                 cachedCars[i] = newCar;
             }
 
-            if (currentCar.name.Equals(currentCarName))
+            if (i < spawnPoints.Length && currentCar.name.Equals(currentCarName))
             {
                 currentCarIndex = i;
             }

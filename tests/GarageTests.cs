@@ -43,6 +43,16 @@ public class GarageTests : GameTest
         Assert.Equal("MainMenu", Host.ActiveScene);
     }
 
+    [Fact]
+    public void SavedCarWithoutSpawnPointFallsBackToTheFirstCar()
+    {
+        PlayerInfo.CurrentCarName = "Jeep";
+        Host.Scene("SmallGarage", () => { Example.Garage(); GarageController small = Example.Find<GarageController>(); small.spawnPoints = small.spawnPoints.Take(2).ToArray(); });
+        Load("SmallGarage");
+        GarageController garage = Example.Find<GarageController>();
+        Assert.Equal(garage.spawnPoints[0], garage.orbitCameraController.orbitTarget);
+    }
+
     [Theory]
     [InlineData(9, false, "10000")]
     [InlineData(10, false, "11000")]
@@ -122,6 +132,7 @@ public class GarageTests : GameTest
         Assert.Single(swipes);
 
         Example.Drag(new Vector3(100, 100, 0), new Vector3(900, 100, 0));
+        Example.Drag(new Vector3(900, 100, 0), new Vector3(100, 100, 0));
         Assert.Equal(3, moves.Count);
         Assert.Single(swipes);
     }

@@ -80,7 +80,7 @@ namespace RALNEDEX
             // moves have been reported.
             if (Input.GetMouseButtonUp(0))
             {
-                if (onSwipe != null)
+                if (onSwipe != null && isPressed)
                 {
                     onSwipe(Input.mousePosition - prevTouchPosition);
                 }
