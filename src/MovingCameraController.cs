@@ -9,7 +9,7 @@ public class MovingCameraController : MonoBehaviour
 {
     public delegate void OnCameraInLastPosition(Camera camera);
 
-    public delegate void OnCameraPositionChange(float currentDistance, float maxDIstance);
+    public delegate void OnCameraPositionChange(float currentDistance, float maxDistance);
 
     [Space]
     public Transform startPoint;

@@ -57,12 +57,12 @@ namespace RALNEDEX
             {
                 Vector3 coord = touchOverlay.gameObject.transform.position;
                 Rect rect = touchOverlay.rectTransform.rect;
-                Vector3 mousepPosition = Input.mousePosition;
+                Vector3 mousePosition = Input.mousePosition;
 
                 // Assumes the overlay pivot is top-left: x grows right and y grows down from its
                 // position, scaled by the canvas scale factor.
-                if ((mousepPosition.x < coord.x) || (mousepPosition.x > coord.x + rect.width * canvas.scaleFactor) ||
-                     (mousepPosition.y > coord.y) || (mousepPosition.y < coord.y - rect.height * canvas.scaleFactor))
+                if ((mousePosition.x < coord.x) || (mousePosition.x > coord.x + rect.width * canvas.scaleFactor) ||
+                     (mousePosition.y > coord.y) || (mousePosition.y < coord.y - rect.height * canvas.scaleFactor))
                 {
                     // Leaving the area cancels the press, so no swipe fires on release outside it.
                     isPressed = false;
