@@ -123,15 +123,15 @@ public class GarageController : MonoBehaviour
         string currentCarName = PlayerInfo.CurrentCarName;
         for (int i = 0; i < cars.Length; i++)
         {
-            GameObject currentCar = cars[i];
+            GameObject carPrefab = cars[i];
             // Cars beyond the spawn points get no instance and can't match the saved name.
             if (i < spawnPoints.Length)
             {
                 Transform spawnPoint = spawnPoints[i];
 
-                GameObject newCar = Instantiate(currentCar,
+                GameObject newCar = Instantiate(carPrefab,
                                             spawnPoint.position,
-                                            spawnPoint.rotation) as GameObject;
+                                            spawnPoint.rotation);
                 Utils.ClearGameObject(newCar);
 
                 if (newCar.GetComponent<VehicleVisuals>())
@@ -141,7 +141,7 @@ public class GarageController : MonoBehaviour
                 cachedCars[i] = newCar;
             }
 
-            if (i < spawnPoints.Length && currentCar.name.Equals(currentCarName))
+            if (i < spawnPoints.Length && carPrefab.name.Equals(currentCarName))
             {
                 currentCarIndex = i;
             }

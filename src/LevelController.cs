@@ -96,8 +96,7 @@ public class LevelController : MonoBehaviour
     public void SetPointReached(int index)
     {
         //Disable reached point
-        CollidersDetector detector = CurrentEndPointDetector;
-        detector.gameObject.SetActive(false);
+        CurrentEndPointDetector.gameObject.SetActive(false);
 
         CurrentStageIndex++;
         if (CurrentStageIndex < TotalStages)

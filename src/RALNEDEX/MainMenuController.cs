@@ -164,14 +164,14 @@ namespace RALNEDEX
         {
             // An unknown or unset car name falls back to defaultCar and stores it as the current
             // car.
-            Object carObject = OGResources.Cars.Load(PlayerInfo.CurrentCarName);
+            GameObject carObject = OGResources.Cars.Load(PlayerInfo.CurrentCarName);
             GameObject car = null;
 
             if (carObject != null)
             {
                 car = Instantiate(carObject,
                                             spawnPoint.position,
-                                            spawnPoint.rotation) as GameObject;
+                                            spawnPoint.rotation);
             }
             else
             {
@@ -179,7 +179,7 @@ namespace RALNEDEX
                 {
                     car = Instantiate(defaultCar, 
                                             spawnPoint.position,
-                                            spawnPoint.rotation) as GameObject;
+                                            spawnPoint.rotation);
                     PlayerInfo.CurrentCarName = defaultCar.name;
                     PlayerInfo.CurrentCarIndex = 0;
                 }
