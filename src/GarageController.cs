@@ -139,11 +139,11 @@ public class GarageController : MonoBehaviour
                     newCar.GetComponent<VehicleVisuals>().SetSaloonVisible(false);
                 }
                 cachedCars[i] = newCar;
-            }
 
-            if (i < spawnPoints.Length && carPrefab.name.Equals(currentCarName))
-            {
-                currentCarIndex = i;
+                if (carPrefab.name.Equals(currentCarName))
+                {
+                    currentCarIndex = i;
+                }
             }
         }
         ReplaceCurrentCar(currentCarIndex);
